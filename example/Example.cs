@@ -5,10 +5,7 @@ using UnityEngine;
 // Plays the engine's part: makes the tile types, a generator and a player, and runs their frames.
 public static class Example
 {
-    /// <summary>
-    /// Water (~), sand (:) and grass (.), each with a blank placeholder prefab of its name. Every tile
-    /// allows sand on both sides, so two neighbours always share a tile.
-    /// </summary>
+    // Water, sand and grass with blank placeholder prefabs; all allow sand, so neighbours always share one.
     public static NodeBehaviour[] Tiles()
     {
         var tiles = "~:.".Select(c => new NodeBehaviour { name = c.ToString(), Prefab = new GameObject(c.ToString()) }).ToArray();
@@ -24,7 +21,7 @@ public static class Example
 
     static void PrintMap(Transform map)
     {
-        // Nodes are children in the order they were built: x outer, y inner.
+        // Nodes are children in the order they are built: x outer, y inner.
         for (int y = 0; y < WaveFunctionData.Mapscale.y; y++)
             Console.WriteLine(string.Concat(Enumerable.Range(0, WaveFunctionData.Mapscale.x)
                 .Select(x => map.GetChild(x * WaveFunctionData.Mapscale.y + y).GetChild(0).gameObject.name[0])));

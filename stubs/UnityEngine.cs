@@ -1,6 +1,5 @@
 // A stand-in for the Unity engine, which these machines don't have: only the members that src/, the
-// example and the tests call, written from those callers. Destroy takes effect at once, not at the end
-// of the frame, and the host (the example or a test) sets Input for each frame.
+// example and the tests call. Destroy takes effect at once; the host sets Input for each frame.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -177,7 +176,7 @@ public static class Input
     public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
     public static readonly HashSet<KeyCode> heldKeys = new HashSet<KeyCode>();
     public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
-    public static float GetAxisRaw(string axisName) => axes.GetValueOrDefault(axisName);
+    public static float GetAxisRaw(string axisName) => GetAxis(axisName);
     public static bool GetKey(KeyCode key) => heldKeys.Contains(key);
 }
 
