@@ -20,14 +20,13 @@ public class WaveFunctionCollapse : MonoBehaviour
         if (Instance != null && Instance != this)
         {
             Destroy(this.gameObject);
+            return;
         }
         else
         {
             Instance = this;
         }
 
-        // Runs even on a duplicate that was just marked for destruction, since Destroy takes
-        // effect later.
         CreateNodeMap();
     }
 

@@ -64,6 +64,21 @@ public class JobTests : System.IDisposable
     }
 
     [Fact]
+    public void ASecondGeneratorLeavesTheFirstMapAndALaterOneTakesOver()
+    {
+        var first = Generator();
+        var cells = Children(first);
+        Assert.True(Generator() == null);
+        Assert.Same(first, WaveFunctionCollapse.Instance);
+        Assert.Equal(cells, Children(first));
+
+        Object.Destroy(first.gameObject);
+        var next = Generator();
+        Assert.Same(next, WaveFunctionCollapse.Instance);
+        Assert.Equal(48, next.transform.childCount);
+    }
+
+    [Fact]
     public void OnlyAFrameWithRHeldBuildsAFreshMap()
     {
         var map = Generator();
