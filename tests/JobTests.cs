@@ -31,6 +31,7 @@ public class JobTests : System.IDisposable
     WaveFunctionCollapse Generator() => Started<WaveFunctionCollapse>(g =>
     {
         g.NodeTypes = Example.Tiles();
+        built.AddRange(g.NodeTypes.Select(t => t.Prefab));
         g.offset = new Vector2(2, 3);
     });
 
