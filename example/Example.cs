@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 
-// Plays the engine's part: makes the tile types, a generator and a player, and runs their frames.
+// Plays the engine's part for the scripts.
 public static class Example
 {
     // Water, sand and grass with blank placeholder prefabs; all allow sand, so neighbours always share one.
@@ -51,9 +51,11 @@ public static class Example
         Input.axes["Mouse X"] = 0.9f;
         Input.axes["Mouse Y"] = 1;
         for (int frame = 0; frame < 10; frame++)
+        {
+            player.gameObject.SendMessage("Update");
             player.gameObject.SendMessage("FixedUpdate");
-        var look = player.cam.transform.localRotation * Vector3.forward;
+        }
         Console.WriteLine($"Player after 10 frames: position {player.transform.position}, facing {player.transform.rotation * Vector3.forward}");
-        Console.WriteLine($"Camera pitch {Math.Asin(-look.y) * 180 / Math.PI:F0} degrees; cursor {Cursor.lockState}, visible {Cursor.visible}");
+        Console.WriteLine($"Cursor {Cursor.lockState}, visible {Cursor.visible}");
     }
 }

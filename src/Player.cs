@@ -27,10 +27,14 @@ public class Player : MonoBehaviour
         Cursor.visible = false;
     }
 
-    void FixedUpdate()
+    void Update()
     {
         GetInputs();
         CameraLook();
+    }
+
+    void FixedUpdate()
+    {
         CalculateVelocity();
     }
 

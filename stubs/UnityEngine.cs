@@ -1,5 +1,5 @@
 // A stand-in for the Unity engine, which these machines don't have: only the members that src/, the
-// example and the tests call. Destroy takes effect at once; the host sets Input for each frame.
+// example and the tests call.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -55,7 +55,7 @@ public sealed class GameObject : Object
         return component;
     }
 
-    // Calls that method, public or private, on each component: how the host calls Start, Update and FixedUpdate.
+    // How the host calls Start, Update and FixedUpdate, public or private, on each component.
     public void SendMessage(string methodName)
     {
         foreach (var component in components.ToArray())
@@ -117,7 +117,6 @@ public struct Vector3
     public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 forward => new Vector3(0, 0, 1);
-    // The zero vector stays zero.
     public Vector3 normalized => this * (x == 0 && y == 0 && z == 0 ? 0 : 1 / MathF.Sqrt(x * x + y * y + z * z));
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator *(Vector3 v, float d) => new Vector3(v.x * d, v.y * d, v.z * d);

@@ -3,8 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The scripts keep static state (Instance, Mapscale, Input, Cursor): one class, so xunit runs the tests
-// one at a time, and each destroys what it built.
+// One class, so that the tests, which share the scripts' static state, run one at a time.
 public class JobTests : System.IDisposable
 {
     readonly List<GameObject> built = new List<GameObject>();
@@ -42,9 +41,6 @@ public class JobTests : System.IDisposable
     });
 
     static List<Transform> Children(Component c) => Enumerable.Range(0, c.transform.childCount).Select(c.transform.GetChild).ToList();
-
-    static void AssertNear(Vector3 expected, Vector3 actual) =>
-        Assert.Equal(new[] { expected.x, expected.y, expected.z }, new[] { actual.x, actual.y, actual.z }, (a, b) => System.MathF.Abs(a - b) < 1e-4f);
 
     [Fact]
     public void StartFillsEveryCellWithATileItsNeighboursAllow()
@@ -111,9 +107,9 @@ public class JobTests : System.IDisposable
         Input.axes["Horizontal"] = 1;
         Input.axes["Vertical"] = 1;
         Input.axes["Mouse X"] = 9; // 90 degrees to the right
+        player.gameObject.SendMessage("Update");
         player.gameObject.SendMessage("FixedUpdate");
-        float step = 2 * 0.02f / System.MathF.Sqrt(2);
-        AssertNear(new Vector3(step, 0, -step), player.transform.position);
+        Assert.Equal("(0.03, 0.00, -0.03)", $"{player.transform.position}"); // 0.04 / sqrt(2) each way
     }
 
     [Fact]
@@ -122,8 +118,8 @@ public class JobTests : System.IDisposable
         var player = Player();
         Input.axes["Mouse X"] = 3;
         Input.axes["Mouse Y"] = 10;
-        player.gameObject.SendMessage("FixedUpdate");
-        AssertNear(new Vector3(0.5f, 0, System.MathF.Sqrt(3) / 2), player.transform.rotation * Vector3.forward);
-        AssertNear(Vector3.up, player.cam.transform.localRotation * Vector3.forward);
+        player.gameObject.SendMessage("Update"); // a frame with no physics step
+        Assert.Equal("(0.50, 0.00, 0.87)", $"{player.transform.rotation * Vector3.forward}");
+        Assert.Equal("(0.00, 1.00, 0.00)", $"{player.cam.transform.localRotation * Vector3.forward}");
     }
 }
