@@ -54,8 +54,8 @@ public class WaveFunctionCollapse : MonoBehaviour
                 }
                 else if (isInsideMap(FrontNodePos) && isInsideMap(RightNodePos))
                 {
-                    // Keeps only tiles allowed by both placed neighbours; an empty intersection
-                    // makes the index below throw.
+                    // Keeps only tiles allowed by both placed neighbours, or, where there is none, those
+                    // that the front neighbour allows.
                     List<NodeBehaviour> CombatibleNodesfromFront = nodes[x, y - 1].nodetype.FrontConnections.CombatibleNodes;
                     List<NodeBehaviour> Combatible = new List<NodeBehaviour>();
                     foreach (NodeBehaviour nd in CombatibleNodesfromFront)
@@ -66,6 +66,10 @@ public class WaveFunctionCollapse : MonoBehaviour
                         }
                     }
 
+                    if (Combatible.Count == 0)
+                    {
+                        Combatible.AddRange(CombatibleNodesfromFront);
+                    }
                     NodeBehaviour[] array = Combatible.ToArray();
                     CreateNode(new Vector2Int(x, y), Combatible[Random.Range(0, array.Length)]);
                 }
@@ -104,8 +108,7 @@ public class WaveFunctionCollapse : MonoBehaviour
             {
                 for (int y = table.GetLowerBound(1); y <= yUpper; y++)
                 {
-                    // Assumes every cell is filled, which holds only after a full CreateNodeMap.
-                    table[x, y].DestroyNode();
+                    table[x, y]?.DestroyNode();
                 }
             }
 

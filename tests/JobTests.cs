@@ -88,6 +88,19 @@ public class JobTests : System.IDisposable
         Assert.All(old, node => Assert.True(node == null));
         Assert.Equal(48, map.transform.childCount);
         Assert.All(Children(map), node => Assert.Equal(1, node.childCount));
+
+        // No tile is allowed both in front of one and right of another.
+        var front = new Connections { CombatibleNodes = { map.NodeTypes[0] } };
+        foreach (var tile in map.NodeTypes)
+            (tile.FrontConnections, tile.RightConnections) = (front, new Connections { CombatibleNodes = { map.NodeTypes[1] } });
+        map.gameObject.SendMessage("Update");
+        Assert.Equal(48, map.transform.childCount);
+
+        front.CombatibleNodes.Clear();
+        Assert.Throws<System.Reflection.TargetInvocationException>(() => map.gameObject.SendMessage("Update"));
+        front.CombatibleNodes.Add(map.NodeTypes[0]);
+        map.gameObject.SendMessage("Update");
+        Assert.Equal(48, map.transform.childCount);
     }
 
     [Fact]
