@@ -101,15 +101,9 @@ public class WaveFunctionCollapse : MonoBehaviour
         // GetKey is true on every frame the key is held, so the map is rebuilt each frame.
         if (Input.GetKey(KeyCode.R))
         {
-            Node[,] table = nodes;
-            int xUpper = table.GetUpperBound(0);
-            int yUpper = table.GetUpperBound(1);
-            for (int x = table.GetLowerBound(0); x <= xUpper; x++)
+            foreach (Node node in nodes)
             {
-                for (int y = table.GetLowerBound(1); y <= yUpper; y++)
-                {
-                    table[x, y]?.DestroyNode();
-                }
+                node?.DestroyNode();
             }
 
             // A fresh array means no stale Node from the old map survives.
