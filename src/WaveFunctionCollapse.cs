@@ -70,8 +70,7 @@ public class WaveFunctionCollapse : MonoBehaviour
                     {
                         Combatible.AddRange(CombatibleNodesfromFront);
                     }
-                    NodeBehaviour[] array = Combatible.ToArray();
-                    CreateNode(new Vector2Int(x, y), Combatible[Random.Range(0, array.Length)]);
+                    CreateNode(new Vector2Int(x, y), Combatible[Random.Range(0, Combatible.Count)]);
                 }
                 else if(!isInsideMap(FrontNodePos) && !isInsideMap(RightNodePos))
                 {
