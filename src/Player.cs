@@ -16,7 +16,7 @@ public class Player : MonoBehaviour
 
     private float mouseY = 0.0f;
 
-    private float cameraRotaitionY = 0.0f;
+    private float cameraRotationY = 0.0f;
 
     Vector3 velocity = new Vector3();
 
@@ -49,11 +49,11 @@ public class Player : MonoBehaviour
     {
         // Yaw turns the whole body so movement follows the view direction.
         transform.Rotate(Vector3.up, mouseX * MouseSensitivity);
-        cameraRotaitionY -= mouseY * MouseSensitivity;
+        cameraRotationY -= mouseY * MouseSensitivity;
         // Pitch is clamped to straight up or down so the camera cannot flip over.
-        cameraRotaitionY = Mathf.Clamp(cameraRotaitionY, -90.0f, 90.0f);
+        cameraRotationY = Mathf.Clamp(cameraRotationY, -90.0f, 90.0f);
         // Pitch goes on the camera only, leaving the body level.
-        cam.transform.localRotation = Quaternion.Euler(cameraRotaitionY, 0, 0);
+        cam.transform.localRotation = Quaternion.Euler(cameraRotationY, 0, 0);
     }
 
     void GetInputs()
